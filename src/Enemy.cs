@@ -70,13 +70,14 @@ public class Enemy : MonoBehaviour
 
     }
     /// <summary>
-    /// Base forces come from colliderMass as it stands when this runs; it is assigned only further
-    /// down, from the body just hit. Each 0.1 of mass from 1.1 to 4 adds 10 to all three forces.
+    /// Base forces come from the mass of the body just hit, taken first. Each 0.1 of mass from 1.1
+    /// to 4 adds 10 to all three forces.
     /// Example: mass 1.35 outside levels 11/12 gives 475+30, 525+30, 275+30 = 505, 555, 305; mass 4
     /// or more adds 310.
     /// </summary>
     void OnCollisionEnter(Collision c)
         {
+        if (c.rigidbody != null) colliderMass = c.rigidbody.mass;
         if (colliderMass >= 1)
         {
             if (GameManager.Instance.CurrentLevel == 11 || GameManager.Instance.CurrentLevel == 12)
