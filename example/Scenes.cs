@@ -45,4 +45,23 @@ public static class Scenes
     }
 
     public static Collider Water() => Body("Water", "Water", "Water", new Vector3(0, -10, 0)).GetComponent<Collider>();
+
+    // The ads controller with its fields set as the inspector would.
+    public static asliAdsController Ads()
+    {
+        var ads = new GameObject("AdsController").AddComponent<asliAdsController>();
+        ads.testAdmob = true;
+        ads.admobAppId = "test-app";
+        ads.bannerId = "test-banner";
+        ads.interstitialId = "test-interstitial";
+        ads.rVideoId = "test-rewarded-video";
+        ads.uadID = "rewardedVideo";
+        ads.useBanner = ads.useRVideo = ads.useFbInter = ads.useFbRV = ads.useUAD = true;
+        ads.popUp_ = new GameObject("WaitingPopUp");
+        ads.popUp_.SetActive(false);
+        ads.nativefbAd = new GameObject("FbNativeAd");
+        ads.fbInterads_script = new GameObject("FbInterstitial").AddComponent<InterstitialAdScene>();
+        ads.fbRewardedVads_script = new GameObject("FbRewardedVideo").AddComponent<RewardedVideoAdScene>();
+        return ads;
+    }
 }

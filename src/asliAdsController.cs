@@ -266,7 +266,10 @@ public class asliAdsController : MonoBehaviour
 
     public void showUAD()
     {
-        
+        if (useUAD && Advertisement.IsReady(uadID))
+        {
+            Advertisement.Show(uadID);
+        }
     }
 
     public void AdmobInterstital()
@@ -284,7 +287,22 @@ public class asliAdsController : MonoBehaviour
 
     public void ShowRewardedAd()
     {
-    
+        if (useRVideo && ad.isRewardedVideoReady())
+        {
+            ad.showRewardedVideo();
+        }
+        else
+        {
+            // Nothing ready: a new AdMob request lets a later call show it.
+            if (useRVideo)
+            {
+                ad.loadRewardedVideo(rVideoId);
+            }
+            if (useFbRV)
+            {
+                ShowFbRewardedVideo();
+            }
+        }
     }
 
     #endregion
