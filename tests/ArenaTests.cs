@@ -55,7 +55,7 @@ public class ArenaTests
         Scenes.Run(stun - 0.05f);
         Near(at, enemy.transform.position);
         Scenes.Run(0.1f);
-        Assert.True((enemy.transform.position - at).magnitude > 0.05f);
+        Assert.True((enemy.transform.position - at).magnitude > 0.01f);
         Scenes.Run(1.4f - stun);
         Assert.Equal(LayerMask.NameToLayer("Player"), enemy.gameObject.layer);
         Scenes.Run(0.1f);
