@@ -15,9 +15,9 @@ public class Enemy : MonoBehaviour
     string enemyHitName;
     [SerializeField] GameObject Mykiller;
     bool exit_collision;
-    bool isHiti;
+    bool isHit;
     bool layer_timer;
-    bool isActive;
+    bool isDrowned;
     bool collision;
     float timer=0;
     float timerForLayer =0;
@@ -39,9 +39,9 @@ public class Enemy : MonoBehaviour
     {
         if(GetComponent<Rigidbody>().IsSleeping())
         {
-            isHiti = false;
+            isHit = false;
         }
-        // The layer swap counts down before the isHiti return, so the 1.5 s window keeps running
+        // The layer swap counts down before the isHit return, so the 1.5 s window keeps running
         // while the enemy is stunned.
         if(layer_timer)
         {
@@ -55,8 +55,8 @@ public class Enemy : MonoBehaviour
             }
         }
         // While stunned the enemy neither moves nor steers, letting the physics push play out.
-        // Stun ends after new_timer's delay or when the body sleeps, whichever comes first.
-        if (isHiti == true)
+        // Stun ends after stun_timer's delay or when the body sleeps, whichever comes first.
+        if (isHit == true)
         {
             return;
         }
@@ -277,10 +277,10 @@ public class Enemy : MonoBehaviour
             {
             collision = true;
             colliderMass = c.collider.gameObject.transform.gameObject.GetComponent<Rigidbody>().mass;
-            if(!isHiti)
+            if(!isHit)
             {
-                isHiti = true;
-                StartCoroutine(new_timer());
+                isHit = true;
+                StartCoroutine(stun_timer());
                 is_rayCast = false;
                 layer_timer = true;
                 enemyHitName = c.collider.gameObject.transform.gameObject.GetComponent<Rigidbody>().name;
@@ -297,10 +297,10 @@ public class Enemy : MonoBehaviour
             // BackSidePlayer is a child collider, so mass, name and the push target are taken from
             // its parent.
             colliderMass = c.collider.gameObject.transform.parent.gameObject.GetComponent<Rigidbody>().mass;
-            if(!isHiti)
+            if(!isHit)
             {
-                isHiti = true;
-               StartCoroutine(new_timer());
+                isHit = true;
+               StartCoroutine(stun_timer());
                 is_rayCast = false;
                 layer_timer = true;
                 enemyHitName = c.collider.gameObject.transform.parent.gameObject.GetComponent<Rigidbody>().name;
@@ -312,12 +312,12 @@ public class Enemy : MonoBehaviour
                 GetComponent<Rigidbody>().AddForce(new Vector3(dir.x * force3, 0, dir.z * force3));
             }
             }
-        if (c.collider.CompareTag("Water") && !isActive)
+        if (c.collider.CompareTag("Water") && !isDrowned)
         {
             GameObject Enemy = Instantiate(ParticleObj, transform.position, Quaternion.identity);
             // Set before any early return so a second water contact cannot count this enemy twice
             // or spawn a second particle.
-            isActive = true;
+            isDrowned = true;
             if (enemyHitName == null)
             {
                 OffObject();
@@ -349,7 +349,7 @@ public class Enemy : MonoBehaviour
        
     }
    
-    IEnumerator offna()
+    IEnumerator off_after_delay()
     {
         yield return new WaitForSeconds(3f);
         OffObject();
@@ -434,18 +434,18 @@ public class Enemy : MonoBehaviour
             transform.rotation = Quaternion.Slerp(transform.rotation, rotate ,500 * Time.deltaTime);
         }
     }
-    private IEnumerator new_timer()
+    private IEnumerator stun_timer()
     {
         // Levels 11 and 12 use a longer stun to match their stronger forces.
         if (GameManager.Instance.CurrentLevel == 11 || GameManager.Instance.CurrentLevel == 12)
         {
             yield return new WaitForSeconds(0.6f);
-            isHiti = false;
+            isHit = false;
         }
         else
         {
             yield return new WaitForSeconds(0.4f);
-            isHiti = false;
+            isHit = false;
         }
     }
      private IEnumerator boundry_rotation()
