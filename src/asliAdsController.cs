@@ -64,7 +64,7 @@ public class asliAdsController : MonoBehaviour
     }
 
     private bool isFirstTimer;
-    private bool isSectimer;
+    private bool isSecondTimer;
     void Start()
     {
         ad = Admob.Instance();
@@ -180,10 +180,10 @@ public class asliAdsController : MonoBehaviour
             timeLeft -= Time.unscaledDeltaTime;
         }
 
-    if(isSectimer){
+    if(isSecondTimer){
 
             if(timeLeft2<0.02f){
-                isSectimer = false;
+                isSecondTimer = false;
                 OffAdmobIntWait();
             }
 
@@ -202,12 +202,12 @@ public class asliAdsController : MonoBehaviour
     void ShowAdmobInt(){
         ad.showInterstitial();
         timeLeft2 = 0.5f;
-            isSectimer = true;
+            isSecondTimer = true;
 
     }
     void OffAdmobIntWait(){
         isFirstTimer = false;
-        isSectimer = false;
+        isSecondTimer = false;
         Debug.Log("adsssssssssssss...44444");
         popUp_.SetActive(false);
 
