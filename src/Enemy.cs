@@ -276,14 +276,14 @@ public class Enemy : MonoBehaviour
         if(c.collider.CompareTag("Player") || c.collider.CompareTag("Enemy")) 
             {
             collision = true;
-            colliderMass = c.collider.gameObject.transform.gameObject.GetComponent<Rigidbody>().mass;
+            colliderMass = c.collider.gameObject.GetComponent<Rigidbody>().mass;
             if(!isHit)
             {
                 isHit = true;
                 StartCoroutine(stun_timer());
                 is_rayCast = false;
                 layer_timer = true;
-                enemyHitName = c.collider.gameObject.transform.gameObject.GetComponent<Rigidbody>().name;
+                enemyHitName = c.collider.gameObject.GetComponent<Rigidbody>().name;
                 // The normal-body bounce pushes this enemy away from the contact point, along the
                 // ground plane only.
                 Vector3 dir = c.contacts[0].point - transform.position;
@@ -314,7 +314,7 @@ public class Enemy : MonoBehaviour
             }
         if (c.collider.CompareTag("Water") && !isDrowned)
         {
-            GameObject Enemy = Instantiate(ParticleObj, transform.position, Quaternion.identity);
+            Instantiate(ParticleObj, transform.position, Quaternion.identity);
             // Set before any early return so a second water contact cannot count this enemy twice
             // or spawn a second particle.
             isDrowned = true;
